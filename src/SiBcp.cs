@@ -333,19 +333,18 @@ namespace SiTcpUtil
 
                 if (bRet)
                 {
-                    byte pos = 0;
-                    // The reply length includes the eight-byte header; it is capped to the
-                    // requested length, so the copy starting at offset 8 can run past the reply
-                    // end and throw into the catch.
-                    byte rlen = (byte)rcvData.Length;
+                    int pos = 0;
+                    // The payload is the reply less its eight-byte header, capped to the
+                    // requested length.
+                    int rlen = rcvData.Length - 8;
 
                     //Invalid size
                     if (rlen > resultByte.Length)
                     {
-                        rlen = (byte)resultByte.Length;
+                        rlen = resultByte.Length;
                     }
-                    // Payload starts after the eight-byte header; byte i allows offsets up to 255.
-                    for (byte i = 8; i < 8 + rlen; i++)
+                    // Payload starts after the eight-byte header.
+                    for (int i = 8; i < 8 + rlen; i++)
                     {
                         resultByte[pos++] = rcvData[i];
                     }

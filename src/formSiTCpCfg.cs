@@ -2093,7 +2093,7 @@ namespace SiTcpUtil
             wrdata[index++] = (byte)(wData >> 8);
             wrdata[index++] = (byte)(wData);
 
-            uint Addr = 0xFFFFFF12;
+            uint Addr = 0xFFFFFF00;
             bool bEprom = checkBoxE2promSYSAFEN.Checked;
             // The E2PROM write is bracketed by the enable write of 0 and the disable write of 0xff
             // at 0xFFFFFCFF. A failed enable stops before any data is written.
