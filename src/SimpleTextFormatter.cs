@@ -74,8 +74,7 @@ namespace SiTcpUtil
                 {
                     if (numStr.Length > 0)
                     {
-                        // short.Parse throws OverflowException for counts above 32767.
-                        short byteNum = short.Parse(numStr);
+                        int byteNum = int.Parse(numStr);
 
                         m_fmt.Add(numStr);
                         m_nByteUnit += byteNum;

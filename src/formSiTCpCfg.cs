@@ -1956,7 +1956,9 @@ namespace SiTcpUtil
             // button or by a disconnect.
             while(true) {	//受信終了までループを回る。
                 if (!m_bConnect) break;
-                while (m_ns.DataAvailable) {
+                // DataAvailable stays false once the board has closed; Poll reports the close too,
+                // so that the read of zero bytes below sees it.
+                while (m_ns.DataAvailable || m_tcpClient.Client.Poll(0, SelectMode.SelectRead)) {
                     // The start time is taken at the first chunk only. After that, only the end
                     // time moves.
                     if (m_lStartTicks == 0) {
@@ -1976,6 +1978,11 @@ namespace SiTcpUtil
                         if (m_outfs != null) {
                             m_outfs.Close();	//ファイルを閉じる。
                         }
+                        if (m_textWriter != null) {
+                            m_textWriter.Close();
+                        }
+                        m_outfs = null;
+                        m_textWriter = null;
                         SetStartStatus(false);
                         break;
                     } else {
