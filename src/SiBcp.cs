@@ -283,6 +283,10 @@ namespace SiTcpUtil
                        MessageBoxIcon.Question);
                 return bRet;
             }
+            finally
+            {
+                udpConnect.Close();
+            }
             return bRet;
         }
 
@@ -302,7 +306,6 @@ namespace SiTcpUtil
             m_pkt.head.address = address;
             m_pkt.data = null;
 
-            // Neither this client nor the one in Write is closed or disposed.
             UdpClient udpConnect = new UdpClient();
             try
             {
@@ -311,6 +314,7 @@ namespace SiTcpUtil
             catch (Exception e)
             {
                 MessageBox.Show(e.ToString());
+                udpConnect.Close();
                 return null;
             }
 
@@ -380,6 +384,10 @@ namespace SiTcpUtil
                        MessageBoxButtons.OK,
                        MessageBoxIcon.Question);
                 return null;
+            }
+            finally
+            {
+                udpConnect.Close();
             }
             return null;
         }

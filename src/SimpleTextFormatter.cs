@@ -162,6 +162,11 @@ namespace SiTcpUtil
         {
             int nPos = 0;
             int nWrite = 0;
+            // A format with no byte count has no unit to fill, so nothing is written.
+            if (m_nByteUnit == 0)
+            {
+                return 0;
+            }
             // With fewer than one whole unit in total, the bytes are only stored; for example 2
             // held plus 1 new with unit 4.
             if (nSize + m_nCurPos < m_nByteUnit)

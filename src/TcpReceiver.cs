@@ -1,6 +1,7 @@
 using System;
 using System.Net.Sockets;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 
 namespace SiTcpUtil
@@ -74,6 +75,10 @@ namespace SiTcpUtil
 
         public void Run()
         {
+            // The stream's socket is a protected member of NetworkStream; polling it is how the
+            // loop below sees the peer close, which leaves DataAvailable false.
+            Socket socket = (Socket)typeof(NetworkStream).GetProperty("Socket",
+                BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m_ns, null);
             while (true)
             {
                 // SetConnect(false) from another thread stops the loop only between bursts of
@@ -86,7 +91,7 @@ namespace SiTcpUtil
 
                 // DataAvailable is polled rather than blocking on Read, so the outer loop spins
                 // while the stream is idle.
-                while (m_ns.DataAvailable)
+                while (m_ns.DataAvailable || socket.Poll(0, SelectMode.SelectRead))
                 {
                     // Start time is taken at the first received data, not at connection, so idle
                     // time before the transfer is not counted.
@@ -108,7 +113,10 @@ namespace SiTcpUtil
                         Console.ReadLine();
                         m_bConnect = false;
                         m_ns.Close();
-                        m_outfs.Close();
+                        if (m_outfs != null)
+                        {
+                            m_outfs.Close();
+                        }
                         break;
                     }
 

@@ -1334,6 +1334,8 @@ namespace SiTcpUtil
                             if (nCh >= byLen) break;
                             nTxt += 2;
                         }
+                        // Only the bytes parsed are sent.
+                        Array.Resize(ref wrdata, byLen);
                         //BCP で送る
                         if (m_sibcp.Write(uAddr, wrdata, true))
                         {
@@ -1975,6 +1977,7 @@ namespace SiTcpUtil
                         MessageBox.Show(message_);
                         m_bConnect = false;	//接続状態をfalse
                         m_ns.Close();		//TCPを閉じる。
+                        m_tcpClient.Close();
                         if (m_outfs != null) {
                             m_outfs.Close();	//ファイルを閉じる。
                         }
@@ -1983,7 +1986,8 @@ namespace SiTcpUtil
                         }
                         m_outfs = null;
                         m_textWriter = null;
-                        SetStartStatus(false);
+                        // The buttons belong to the UI thread.
+                        Invoke(new Action<bool>(SetStartStatus), false);
                         break;
                     } else {
                         // The total counts raw bytes received, whatever the text conversion
@@ -2059,6 +2063,8 @@ namespace SiTcpUtil
                 }
             }
             words = textIpAddrSYSAFEN.Text.Split(delimiterChars);
+            // A field that is not parsed is left zero, and the fields after it keep their offsets.
+            index = 24;
             if (words.Length == 4) {
                 for (int i = 0; i < 4; i++) {
                     wrdata[index++] = (byte)Convert.ToUInt16(words[i], 10);
@@ -2066,6 +2072,7 @@ namespace SiTcpUtil
             }
 
             UInt16 wData;
+            index = 28;
             wData = Convert.ToUInt16(textTcpDataSYSAFEN.Text, 10);
             wrdata[index++] = (byte)(wData >> 8);
             wrdata[index++] = (byte)(wData);
@@ -2115,7 +2122,8 @@ namespace SiTcpUtil
             }
             if (!m_sibcp.Write(Addr, wrdata, !checkBoxWriteE2PROM.Checked)) {
                 MessageBox.Show("Error in Write via RBCP.");
-                return;
+                // After a failed E2PROM write, the disable write below still runs.
+                if (!bEprom) return;
             }
             if (bEprom) {
                 byte[] Ena_Ver = { (byte)0xff };

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Device;
 using SiTcpUtil.Properties;
@@ -74,22 +77,47 @@ namespace SiTcpUtil.Tests
             Assert.Equal(expected, box.Text);
         }
 
-        [Fact]
-        public void ABoardThatClosesEndsTheReceiveWithTheFileComplete()
+        void ReceiveUntilTheBoardCloses(string file)
         {
-            Open(new Board(0, 0, 5000, true));
-            string file = Path.Combine(dir, "data.txt");
             Ui.Find<TextBox>(form, "textDataFile").Text = file;
-            Ui.Find<TextBox>(form, "textBoxFormat").Text = "2-2:3,";
-
             Ui.Click(form, "tabPageTCP", "buttonStartReceive");
             Form message = null;
             Assert.True(Ui.Until(() => (message = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form)) != null));
             message.Invoke(new Action(message.Close));
             Assert.True(Ui.Until(() => Ui.Find<Button>(form, "buttonStartReceive").Text == "受信開始"));
+        }
 
+        [Fact]
+        public void ABoardThatClosesEndsTheReceiveWithTheFileComplete()
+        {
+            Open(new Board(0, 0, 5000, true));
+            Ui.Find<TextBox>(form, "textBoxFormat").Text = "2-2:3,";
+            // The buttons are reset on the window's own thread.
+            var threads = new List<int>();
+            Ui.Find<Button>(form, "buttonStartReceive").TextChanged += (o, a) => threads.Add(Environment.CurrentManagedThreadId);
+            Ui.Find<CheckBox>(form, "checkBoxConvertToText").Checked = false;
+            ReceiveUntilTheBoardCloses(Path.Combine(dir, "data.bin"));
+            Ui.Find<CheckBox>(form, "checkBoxConvertToText").Checked = true;
+            ReceiveUntilTheBoardCloses(Path.Combine(dir, "data.txt"));
+            Assert.All(threads, id => Assert.Equal(Environment.CurrentManagedThreadId, id));
+
+            Assert.Equal(Enumerable.Range(0, 5000).Select(i => (byte)i), File.ReadAllBytes(Path.Combine(dir, "data.bin")));
             string expected = string.Concat(Enumerable.Range(0, 5000 / 7).Select(Line));
-            Assert.Equal(expected, File.ReadAllText(file, Encoding.GetEncoding("shift_jis")));
+            Assert.Equal(expected, File.ReadAllText(Path.Combine(dir, "data.txt"), Encoding.GetEncoding("shift_jis")));
+
+            // The older receiver class, in text mode with no file, also ends when the board closes.
+            TextReader stdin = Console.In;
+            Console.SetIn(new StringReader(""));
+            try {
+                using (var client = new TcpClient("127.0.0.1", new Board(0, 0, 5000, true).TcpPort)) {
+                    var receiver = new TcpReceiver(client.GetStream(), null, new SimpleTextFormatter("2-2:3,"));
+                    receiver.SetConvertText(true);
+                    Assert.True(Task.Run(() => receiver.Run()).Wait(10000));
+                    Assert.Equal(5000UL, receiver.GetTotalSize());
+                }
+            } finally {
+                Console.SetIn(stdin);
+            }
         }
 
         [Fact]
@@ -131,7 +159,9 @@ namespace SiTcpUtil.Tests
             writer.Flush();
             Assert.Equal(Line(0) + Line(1) + Line(2), Encoding.UTF8.GetString(stream.ToArray()));
 
-            Assert.Equal(0, new SimpleTextFormatter("-:,").GetByteUnit());
+            var noUnit = new SimpleTextFormatter("-:,");
+            Assert.Equal(0, noUnit.GetByteUnit());
+            Assert.True(Task.Run(() => noUnit.WriteBytes(bytes, 3)).Wait(5000));
             Assert.Equal(40000, new SimpleTextFormatter("40000,").GetByteUnit());
         }
     }

@@ -113,6 +113,14 @@ namespace SiTcpUtil.Tests
             Ui.Find<ComboBox>(form, "cmdRegAddr").Text = "200";
             Ui.Click(form, "tabPageUDP", "btnWrite");
             Assert.True(Ui.Until(() => board.Read(0x200, 20).SequenceEqual(bytes)));
+
+            // Fewer bytes typed than the length: only those are written.
+            board.Write(0x300, Pattern(4, 0x11));
+            Ui.Find<ComboBox>(form, "cmbLength").Text = "4";
+            Ui.Find<ComboBox>(form, "cmdRegAddr").Text = "300";
+            Ui.Find<TextBox>(form, "txtData").Text = "AA BB";
+            Ui.Click(form, "tabPageUDP", "btnWrite");
+            Assert.True(Ui.Until(() => board.Read(0x300, 4).SequenceEqual(new byte[] { 0xAA, 0xBB, 0x22, 0x33 })));
         }
 
         [Fact]
@@ -158,6 +166,14 @@ namespace SiTcpUtil.Tests
             Ui.Click(form, "tabSYSAFEN", "buttonWriteSYSAFEN");
             Assert.True(Ui.Until(() => board.Read(0xFFFFFCFF, 1)[0] == 0xFF && board.Read(0xFFFFFC20, 2).SequenceEqual(Port(1400))));
             Assert.Equal(board.Read(0xFFFFFF00, 48), board.Read(0xFFFFFC00, 48));
+
+            // An empty MAC is written as zeros; the fields after it keep their offsets.
+            Ui.Find<TextBox>(form, "textMacAddrSYSAFEN").Text = "";
+            Ui.Find<CheckBox>(form, "checkBoxE2promSYSAFEN").Checked = false;
+            Ui.Click(form, "tabSYSAFEN", "buttonWriteSYSAFEN");
+            Assert.True(Ui.Until(() => board.Read(0xFFFFFF12, 6).All(b => b == 0)));
+            Assert.Equal(new byte[] { 127, 0, 0, 1 }, board.Read(0xFFFFFF18, 4));
+            Assert.Equal(Port(6000), board.Read(0xFFFFFF22, 2));
         }
     }
 }
