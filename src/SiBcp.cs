@@ -60,13 +60,11 @@ struct bcp_packet
         }
         byte[] bcp_p = new byte[pkt_size];
 
-        byte[] h = this.head.ToByte();
-        h.CopyTo(bcp_p, 0);
+        head.ToByte().CopyTo(bcp_p, 0);
 
         if (data != null && data.Length > 0)
         {
-            uint pos = head.GetHeaderSize();
-            data.CopyTo(bcp_p, pos);
+            data.CopyTo(bcp_p, head.GetHeaderSize());
         }
         return bcp_p;
     }
@@ -130,13 +128,11 @@ namespace SiTcpUtil
             }
             byte[] bcp_p = new byte[pkt_size];
 
-            byte[] h = this.head.ToByte();
-            h.CopyTo(bcp_p, 0);
+            head.ToByte().CopyTo(bcp_p, 0);
 
             if (data != null && data.Length > 0)
             {
-                uint pos = head.GetHeaderSize();
-                data.CopyTo(bcp_p, pos);
+                data.CopyTo(bcp_p, head.GetHeaderSize());
             }
             return bcp_p;
         }

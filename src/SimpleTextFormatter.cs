@@ -74,10 +74,8 @@ namespace SiTcpUtil
                 {
                     if (numStr.Length > 0)
                     {
-                        int byteNum = int.Parse(numStr);
-
                         m_fmt.Add(numStr);
-                        m_nByteUnit += byteNum;
+                        m_nByteUnit += int.Parse(numStr);
                         numStr = "";
                     }
                     literalStr += fmt[i];

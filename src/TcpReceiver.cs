@@ -66,7 +66,7 @@ namespace SiTcpUtil
         {
             // m_nTextSize only counts bytes that made up whole format units, so it can lag
             // m_nTotalSize.
-            if (m_bConnect && m_formatter != null && m_formatter != null)
+            if (m_bConnect && m_formatter != null)
             {
                 m_nTextSize += (UInt64)m_formatter.WriteBytes(bytes, nSize);
             }

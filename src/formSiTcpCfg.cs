@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.IO;
@@ -1515,7 +1514,7 @@ namespace SiTcpUtil
                 //TCPポート
                 byte[] rawData = new byte[2];
                 //ポート番号をバイトに変換
-                UInt16 port = (UInt16)Convert.ToUInt16(textBoxTcpPortW.Text);
+                UInt16 port = Convert.ToUInt16(textBoxTcpPortW.Text);
                 // High byte first, to match the big-endian layout: port 4660 is sent as 0x12 then
                 // 0x34.
                 rawData[1] = (byte)port; rawData[0] = (byte)(port >> 8);
@@ -1528,7 +1527,7 @@ namespace SiTcpUtil
                 }
                 //UDPポート
                 //ポートの番号をバイトに変換
-                port = (UInt16)Convert.ToUInt16(textBoxUdpPortW.Text);
+                port = Convert.ToUInt16(textBoxUdpPortW.Text);
                 rawData[1] = (byte)port; rawData[0] = (byte)(port >> 8);
                 //Writeできているならば、
                 if (m_sibcp.Write(Eprom_Addr0 + 34, rawData, !checkBoxWriteE2PROM.Checked)) {
@@ -1764,7 +1763,6 @@ namespace SiTcpUtil
         private void SetStartStatus(bool bStart)
         {
             bool bnStart = !bStart;
-            bool bGrStart = bStart;
             if (bStart) {
                 buttonStartReceive.Text = "受信停止";
             } else {
@@ -1772,10 +1770,10 @@ namespace SiTcpUtil
             }
             openFile.Enabled = bnStart;
             openFileTcpData.Enabled = bnStart;
-            textDataFile.ReadOnly = bGrStart;
+            textDataFile.ReadOnly = bStart;
             checkBoxConvertToText.Enabled = bnStart;
             checkBoxDispData.Enabled = bnStart;
-            textBoxFormat.ReadOnly = bGrStart;
+            textBoxFormat.ReadOnly = bStart;
         }
 
         private void buttonStartReceive_Click(object sender, EventArgs e) {
@@ -1943,10 +1941,8 @@ namespace SiTcpUtil
             // Read overwrites them.
             if (m_bConnect) {
                 if (m_formatter != null) {
-                    if (m_formatter != null) {
-                            // The formatter's return value is added to the count of text produced.
-                            m_nTextSize += (ulong)m_formatter.WriteBytes(m_rcvBytes, (int)m_nRcvSize);
-                    }
+                    // The formatter's return value is added to the count of text produced.
+                    m_nTextSize += (ulong)m_formatter.WriteBytes(m_rcvBytes, m_nRcvSize);
                 }
             }
         }
@@ -2113,7 +2109,7 @@ namespace SiTcpUtil
             // at 0xFFFFFCFF. A failed enable stops before any data is written.
             if (bEprom) {
                 Addr = 0xFFFFFC00;
-                byte[] Ena_Ver = { (byte)0 };
+                byte[] Ena_Ver = { 0 };
                 //E2PROMをイネーブルにする。
                 if (!m_sibcp.Write(0xFFFFFCFF, Ena_Ver, !checkBoxWriteE2PROM.Checked)) {
                     MessageBox.Show("Could not set E2PROM Write Enable.");
@@ -2126,7 +2122,7 @@ namespace SiTcpUtil
                 if (!bEprom) return;
             }
             if (bEprom) {
-                byte[] Ena_Ver = { (byte)0xff };
+                byte[] Ena_Ver = { 0xff };
                 //E2PROMを不能にする
                 if (!m_sibcp.Write(0xFFFFFCFF, Ena_Ver, !checkBoxWriteE2PROM.Checked)) {
                     MessageBox.Show("Could not set E2PROM Write Disable.");
