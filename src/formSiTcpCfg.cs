@@ -1273,7 +1273,7 @@ namespace SiTcpUtil
             uint uAddr = UInt32.MaxValue;
             // Holds the address as parsed so it can be added to the history, whatever happens to
             // uAddr later.
-            uint adder4Save = 0;
+            uint addr4Save = 0;
             if (byLen > 0) {
                 if (cmdRegAddr.SelectedItem != null) {
                     uAddr = Convert.ToUInt32(cmdRegAddr.SelectedItem.ToString(), 16);
@@ -1291,7 +1291,7 @@ namespace SiTcpUtil
                         return;
                     }
 
-                    adder4Save = uAddr;
+                    addr4Save = uAddr;
                     //書き込みバイト数作成
                     byte[] wrdata = new byte[byLen];
                     int nCh = 0;
@@ -1338,7 +1338,7 @@ namespace SiTcpUtil
                         //BCP で送る
                         if (m_sibcp.Write(uAddr, wrdata, true))
                         {
-                            AddAddressToComboList(adder4Save);
+                            AddAddressToComboList(addr4Save);
                         }
                     }
                     else
@@ -1552,13 +1552,13 @@ namespace SiTcpUtil
 
         #region "RBCPアクセス"
         /// <summary>アドレスを履歴に登録</summary>
-        private void AddAddressToComboList(uint adderss) {
+        private void AddAddressToComboList(uint address) {
             bool bFound = false;
             //既に入っていないか確認する。
             for (int index = 0; index < cmdRegAddr.Items.Count; index++) {
                 // Addresses are compared as numbers, so "10" and "0010" count as the same entry.
                 uint uH = Convert.ToUInt32(cmdRegAddr.Items[index].ToString(), 16);
-                if (uH == adderss) {
+                if (uH == address) {
                     bFound = true;
                     break;
                 }
@@ -1613,16 +1613,16 @@ namespace SiTcpUtil
 
             //アドレス
             uint uAddr = UInt32.MaxValue;
-            uint adder4save = 0;
+            uint addr4Save = 0;
             // A length of 0, or no length given, does nothing.
             if (byLen > 0) {
                 if (cmdRegAddr.SelectedItem != null) {
                     try {
-                        int index;
+                        int nAddr;
                         // A hex text that fails to parse is reported and the read is abandoned.
-                        index = System.Convert.ToInt32(cmdRegAddr.SelectedItem.ToString(), 16);
-                        uAddr = (uint)index;
-                        adder4save = (uint)index;
+                        nAddr = System.Convert.ToInt32(cmdRegAddr.SelectedItem.ToString(), 16);
+                        uAddr = (uint)nAddr;
+                        addr4Save = (uint)nAddr;
                     } catch (System.Exception ex) {
                         MessageBox.Show(ex.ToString());
                         return;
@@ -1630,10 +1630,10 @@ namespace SiTcpUtil
                 } else {
                     if (!string.IsNullOrEmpty(cmdRegAddr.Text)) {
                         try {
-                            int index;
-                            index = System.Convert.ToInt32(cmdRegAddr.Text, 16);
-                            uAddr = (uint)index;
-                            adder4save = (uint)index;
+                            int nAddr;
+                            nAddr = System.Convert.ToInt32(cmdRegAddr.Text, 16);
+                            uAddr = (uint)nAddr;
+                            addr4Save = (uint)nAddr;
                         } catch (System.Exception ex) {
                             MessageBox.Show(ex.ToString());
                             return;
@@ -1654,7 +1654,7 @@ namespace SiTcpUtil
                         for (int bid = 0; bid < readdata.Length; bid++) {
                             dispText += String.Format("{0:X2} ", readdata[bid]);
                             ByteCnt++;
-                            //(2) ByteCntが16の倍数のとき
+                            //ByteCntが16の倍数のとき
                             if ((ByteCnt % 16) == 0) {
                                 if (bid < readdata.Length - 1) {
                                     dispText += "\r\n";	//改行
@@ -1668,7 +1668,7 @@ namespace SiTcpUtil
                         }
                         txtData.Text = dispText;
                         //登録
-                        AddAddressToComboList(adder4save);
+                        AddAddressToComboList(addr4Save);
                     }
                 } else {
                     MessageBox.Show("Set the Regsiter Address");
@@ -1969,8 +1969,8 @@ namespace SiTcpUtil
                     // A read of zero bytes means the peer closed the connection. The session is
                     // ended from this side and the buttons are reset.
                     if (m_nRcvSize <= 0) {	//サイズ0で受け取る。というのは接続が切れたとき
-                        string message_ = SiTcpUtil.Properties.Resources.ResourceManager.GetString("SERVER_DISCONNECTED");
-                        MessageBox.Show(message_);
+                        string message = SiTcpUtil.Properties.Resources.ResourceManager.GetString("SERVER_DISCONNECTED");
+                        MessageBox.Show(message);
                         m_bConnect = false;	//接続状態をfalse
                         m_ns.Close();		//TCPを閉じる。
                         m_tcpClient.Close();
