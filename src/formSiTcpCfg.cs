@@ -219,7 +219,7 @@ namespace SiTcpUtil
             this.labelTitle = new System.Windows.Forms.Label();
             this.linkLabelSYSAFEN = new System.Windows.Forms.LinkLabel();
             this.timerReceive = new System.Windows.Forms.Timer(this.components);
-            labelVersion = new System.Windows.Forms.Label();
+            this.labelVersion = new System.Windows.Forms.Label();
             this.tabTCP.SuspendLayout();
             this.tabPageGeneral.SuspendLayout();
             this.groupBoxAccess.SuspendLayout();
